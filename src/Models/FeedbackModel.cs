@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Threading.Tasks;
 using Common.Infrastructure;
@@ -13,7 +14,7 @@ namespace Common.Feedback.Models
     /// </summary>
     internal class FeedbackModel
     {
-        private const string _requestUri = "https://api.feedback-service.example/views/feedback";
+        private static readonly string _requestUri = ConfigurationManager.AppSettings["FeedbackServiceUri"] ?? "https://api.feedback-service.example/views/feedback";
         private string _name;
         private string _email;
         private string _content;

@@ -1,4 +1,7 @@
+using System;
 using System.Windows;
+using System.Windows.Input;
+using System.Windows.Media.Imaging;
 using Common.Feedback.ViewModels;
 
 namespace Common.Feedback.Views
@@ -17,6 +20,22 @@ namespace Common.Feedback.Views
         private void LoadDataContext()
         {
             DataContext = new FeedbackViewModel();
+        }
+
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            loaderImage.Source = new BitmapImage(new Uri("pack://application:,,,/Common.Feedback;component/Views/loader.png"));
+        }
+
+        /// <summary>
+        /// The top strip of the template moves the window.
+        /// </summary>
+        private void OnMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            if (e.ChangedButton == MouseButton.Left)
+            {
+                DragMove();
+            }
         }
 
         /// <summary>
