@@ -82,21 +82,21 @@ namespace Common.Feedback.Tests
         [Theory]
         [InlineData("", "ann@example.com")]
         [InlineData("Ann", "ann.example.com")]
-        public void Send_WithBadInput_PostsNothing_ShowsFailureAndKeepsTheInput(string name, string email)
+        public async Task Send_WithBadInput_PostsNothing_ShowsFailureAndKeepsTheInput(string name, string email)
         {
             var viewModel = new FeedbackViewModel { Name = name, Email = email, Content = "Nice" };
             var request = ReceiveAsync(200);
 
             Send(viewModel);
 
-            Assert.False(request.Wait(200));
+            Assert.NotSame(request, await Task.WhenAny(request, Task.Delay(200)));
             Assert.True(viewModel.IsFailedVisible);
             Assert.Equal(email, viewModel.Email);
             Assert.Equal("Nice", viewModel.Content);
         }
 
         [Theory]
-        [InlineData("photo.CR2", "image/*")]
+        [InlineData("photo.nef", "image/*")]
         [InlineData("photo.png", "image/png")]
         public async Task Send_WithAnImage_PostsItAsTheFilePart_TypedByItsExtension(string fileName, string contentType)
         {
