@@ -8,7 +8,7 @@ namespace Common.Infrastructure
     /// </summary>
     public static class ImageFileTypes
     {
-        private static readonly string[] RawExtensions =
+        internal static readonly string[] RawExtensions =
         {
             "3FR", "ARW", "CR2", "CR3", "CRW", "DCR", "DNG", "ERF", "K25", "KDC", "MEF", "MOS", "MRW", "NEF",
             "NRW", "ORF", "PEF", "RAF", "RAW", "RW2", "RWL", "SR2", "SRF", "SRW", "X3F"

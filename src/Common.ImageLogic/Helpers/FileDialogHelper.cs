@@ -1,4 +1,6 @@
+using System.Linq;
 using System.Windows.Forms;
+using Common.Infrastructure;
 
 namespace Common.ImageLogic.Helpers
 {
@@ -11,8 +13,8 @@ namespace Common.ImageLogic.Helpers
         {
             return new OpenFileDialog
             {
-                Filter = "Image files|*.jpg;*.jpeg;*.png;*.bmp;*.gif;*.tif;*.tiff;*.3fr;*.arw;*.cr2;*.cr3;*.crw;*.dcr;*.dng;" +
-                         "*.erf;*.k25;*.kdc;*.mef;*.mos;*.mrw;*.nef;*.nrw;*.orf;*.pef;*.raf;*.raw;*.rw2;*.rwl;*.sr2;*.srf;*.srw;*.x3f" +
+                Filter = "Image files|*.jpg;*.jpeg;*.png;*.bmp;*.gif;*.tif;*.tiff;" +
+                         string.Join(";", ImageFileTypes.RawExtensions.Select(extension => "*." + extension.ToLowerInvariant())) +
                          "|All files|*.*",
                 Multiselect = true
             };
