@@ -55,8 +55,8 @@ namespace Common.Feedback.Models
         internal bool IsImageSizeValid(string imageName)
         {
             // 52428800 is 50 × 1024 × 1024 bytes, the 50 MB limit shown to the user.
-            var maxFileSize = (long) 52428800;
-            var fileSize = (long) 0;
+            long maxFileSize = 52428800;
+            long fileSize = 0;
             // A missing or unreadable file leaves the size at 0, which fails the check below.
             try
             {
