@@ -18,7 +18,7 @@ namespace Common.Feedback.Models
         private string _name;
         private string _email;
         private string _content;
-        private string _imageName;
+        private string _imagePath;
 
         /// <summary>
         /// Fields are stored first because IsDataValid reads them rather than the parameters.
@@ -49,10 +49,10 @@ namespace Common.Feedback.Models
         /// </summary>
         internal void SetImage(string imagePath)
         {
-            _imageName = string.IsNullOrEmpty(imagePath) ? string.Empty : imagePath;
+            _imagePath = string.IsNullOrEmpty(imagePath) ? string.Empty : imagePath;
         }
 
-        internal bool IsImageSizeValid(string imageName)
+        internal bool IsImageSizeValid(string imagePath)
         {
             // 52428800 is 50 × 1024 × 1024 bytes, the 50 MB limit shown to the user.
             long maxFileSize = 52428800;
@@ -60,7 +60,7 @@ namespace Common.Feedback.Models
             // A missing or unreadable file leaves the size at 0, which fails the check below.
             try
             {
-                var fileInfo = new FileInfo(imageName);
+                var fileInfo = new FileInfo(imagePath);
                 if (fileInfo != null)
                 {
                     fileSize = fileInfo.Length;
@@ -83,16 +83,16 @@ namespace Common.Feedback.Models
                 {"email", email},
                 {"text", text}
             };
-            if (!string.IsNullOrEmpty(_imageName))
+            if (!string.IsNullOrEmpty(_imagePath))
             {
                 // The extension is sent without its dot, e.g. "photo.CR2" gives "CR2".
-                var extension = Path.GetExtension(Path.GetFileName(_imageName)).Replace(".", "");
+                var extension = Path.GetExtension(Path.GetFileName(_imagePath)).Replace(".", "");
                 if (ImageFileTypes.IsRaw(extension))
                 {
                     // Raw formats are sent with "*" in place of their own extension.
                     extension = "*";
                 }
-                data.Add("FeedBack[file]", new Tuple<string, string>(_imageName, extension));
+                data.Add("FeedBack[file]", new Tuple<string, string>(_imagePath, extension));
             }
 
             return data;

@@ -180,20 +180,20 @@ namespace Common.Feedback.ViewModels
         /// </summary>
         private void OnAttachImage()
         {
-            var imageName = GetImageNameFromFile();
-            if (string.IsNullOrEmpty(imageName))
+            var imagePath = GetImagePathFromFile();
+            if (string.IsNullOrEmpty(imagePath))
             {
                 return;
             }
 
-            if (!IsImageSizeValid(imageName))
+            if (!IsImageSizeValid(imagePath))
             {
                 return;
             }
 
             // Only the file name is shown, while the full path is kept for the upload.
-            ImageName = Path.GetFileName(imageName);
-            _feedbackModel.SetImage(imageName);
+            ImageName = Path.GetFileName(imagePath);
+            _feedbackModel.SetImage(imagePath);
             IsImageLoaded = true;
         }
 
@@ -241,7 +241,7 @@ namespace Common.Feedback.ViewModels
         /// <summary>
         /// Only the first selected file is used even when the dialog allows several.
         /// </summary>
-        private string GetImageNameFromFile()
+        private string GetImagePathFromFile()
         {
             var openFileDialog = FileDialogHelper.CreateOpenFileDialog();
             return openFileDialog.ShowDialog() != DialogResult.OK
@@ -252,9 +252,9 @@ namespace Common.Feedback.ViewModels
         /// <summary>
         /// Shows the size message here so FeedbackModel stays free of UI calls.
         /// </summary>
-        private bool IsImageSizeValid(string imageName)
+        private bool IsImageSizeValid(string imagePath)
         {
-            if (_feedbackModel.IsImageSizeValid(imageName))
+            if (_feedbackModel.IsImageSizeValid(imagePath))
             {
                 return true;
             }
